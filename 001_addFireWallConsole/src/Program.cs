@@ -17,7 +17,7 @@ namespace addFireWallConsole {
                     +
                      "\" dir=in action=allow program=\"" +
                     StripQuotes(args[1])
-                    + "\" enable=yes\"";
+                    + "\" enable=yes";
 
                 // The tool does not wait for netsh or read its result.
                 Process.Start(ps);
