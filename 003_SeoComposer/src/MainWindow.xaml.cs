@@ -11,6 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using mshtml;
 using Microsoft.Win32;
+using Updater;
 
 
 namespace SeoComposer
@@ -399,7 +400,7 @@ namespace SeoComposer
         }
 
         // ライセンスチェック
-        private bool checkLicense()
+        public bool checkLicense()
         {
             bool hasSkey = false;
             foreach (string key in Application.Current.Properties.Keys)

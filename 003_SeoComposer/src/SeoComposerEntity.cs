@@ -16,7 +16,6 @@ using System.Windows.Media.Imaging;
 using HtmlAgilityPack;
 using System.Diagnostics;
 using System.Threading;
-using SeoComposerAnalyze;
 
 namespace SeoComposer
 {
@@ -869,13 +868,13 @@ namespace SeoComposer
             Font font = new Font(bf, 14.0f, iTextSharp.text.Font.NORMAL);
             Font font2 = new Font(bf, 14.0f, iTextSharp.text.Font.BOLD);
             Font font3 = new Font(bf, 14.0f, iTextSharp.text.Font.NORMAL);
-            font3.Color = BaseColor.RED;
+            font3.Color = BaseColor.Red;
             Font font4 = new Font(bf, 20.0f, iTextSharp.text.Font.NORMAL);
             Font font5 = new Font(bf, 20.0f, iTextSharp.text.Font.BOLD);
             Font font6 = new Font(bf, 18.0f, iTextSharp.text.Font.NORMAL);
             Font font7 = new Font(bf, 18.0f, iTextSharp.text.Font.BOLD);
             Font font8 = new Font(bf, 18.0f, iTextSharp.text.Font.BOLD);
-            font8.Color = BaseColor.WHITE;
+            font8.Color = BaseColor.White;
 
 
             //PDFのサイズ
@@ -1023,7 +1022,7 @@ namespace SeoComposer
                         moveDownTable(ref setsub, 1, plinef, headerColor, 2, 11);
 
                         moveDownTable(ref setsub, 1, pfont, null, 0, 0);
-                        trueCell.BackgroundColor = BaseColor.WHITE;
+                        trueCell.BackgroundColor = BaseColor.White;
 
                         string bodyMessage = getBody(analyzeMessages);
                         if (bodyMessage.Length > 0)
@@ -1064,7 +1063,7 @@ namespace SeoComposer
                             setsub.AddCell(nullCell);
 
                             iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(ST);
-                            image.ScaleAbsolute(new Rectangle(12, 12));
+                            image.ScaleAbsolute(12, 12);
                             image.Alignment = Element.ALIGN_MIDDLE;
                             trueCell = new PdfPCell(image);
                             trueCell.Border = PdfPCell.NO_BORDER;

@@ -9,6 +9,7 @@ namespace SeoComposer {
         /// values.
         /// </summary>
         Step2,
-        Step3
+        Step3,
+        Title
     }
 }
