@@ -70,6 +70,17 @@ namespace Tests
         }
 
         [Fact]
+        public void DoubledSpacesGiveAnEmptyKeywordThatCountsNothing()
+        {
+            SeoComposerModel model = Model(Page, "SEO  基本", "www.example.com");
+
+            Assert.Equal(new[] { "SEO", "", "基本" }, model.Keywords);
+            Assert.Equal(0, model.TitleKeywordNum[""]);
+            Assert.Equal(0, model.HeadingKeywordNum[""]);
+            Assert.Equal(3, model.HeadingKeywordNum["SEO"]);
+        }
+
+        [Fact]
         public void LinkListFollowsStylesheetsAndReadsShiftJis()
         {
             string dir = Run.TempDir();
@@ -91,13 +102,27 @@ namespace Tests
             Assert.Equal(new[] { "画像/ロゴ.png", "css/style.css", "画像/背景.png" }.Select(f => Path.Combine(dir, f)), links);
         }
 
-        [Fact]
-        public void GzipWithAFileNameInItsHeaderIsInflated()
+        [Theory]
+        [InlineData(0x08)]
+        [InlineData(0x04 | 0x08 | 0x10 | 0x02)]
+        public void GzipHeaderFieldsAreSkippedBeforeInflating(byte flags)
         {
             byte[] text = Encoding.UTF8.GetBytes("SEO Composerの解析結果");
             MemoryStream gzip = new MemoryStream();
-            gzip.Write(new byte[] { 0x1f, 0x8b, 8, 0x08, 0, 0, 0, 0, 0, 3 }, 0, 10);
+            gzip.Write(new byte[] { 0x1f, 0x8b, 8, flags, 0, 0, 0, 0, 0, 3 }, 0, 10);
+            if ((flags & 0x04) != 0)
+            {
+                gzip.Write(new byte[] { 3, 0, 1, 2, 3 }, 0, 5);
+            }
             gzip.Write(Encoding.ASCII.GetBytes("page.html\0"), 0, 10);
+            if ((flags & 0x10) != 0)
+            {
+                gzip.Write(Encoding.ASCII.GetBytes("note\0"), 0, 5);
+            }
+            if ((flags & 0x02) != 0)
+            {
+                gzip.Write(new byte[2], 0, 2);
+            }
             using (DeflateStream deflate = new DeflateStream(gzip, CompressionMode.Compress, true))
             {
                 deflate.Write(text, 0, text.Length);
