@@ -18,11 +18,10 @@ namespace Tests
             return Path.Combine(registry, "LocalMachine", "software", "valtafen", "seocomposer", "values.xml");
         }
 
+        // The stand-in serves dir/served.exe, read only when it is asked for.
         private static Process StartServer(string dir, List<string> requests)
         {
             File.WriteAllText(Path.Combine(dir, "update.json"), "{\"update\": \"" + NewDate + "\", \"forceUpdate\": \"" + OldDate + "\", \"version\": \"2.0.0\"}");
-            File.WriteAllText(Path.Combine(dir, "p.cs"), "class P { static void Main(string[] a) { System.IO.File.WriteAllLines(@\"" + Path.Combine(dir, "started.txt") + "\", a); } }");
-            Run.Start("mcs", "-out:\"" + Path.Combine(dir, "served.exe") + "\" \"" + Path.Combine(dir, "p.cs") + "\"", new Dictionary<string, string>()).WaitForExit();
 
             Process server = Run.Start("python3", string.Join(" ", "\"" + Path.Combine(Run.Stubs, "update_server.py") + "\"", "0", Path.Combine(dir, "update.json"), Path.Combine(dir, "served.exe")), new Dictionary<string, string>());
             server.ErrorDataReceived += (sender, e) => { if (e.Data != null) { lock (requests) { requests.Add(e.Data); } } };
@@ -51,8 +50,9 @@ namespace Tests
             Directory.CreateDirectory(Path.GetDirectoryName(ValuesFile(registry)));
             string Value(string name, string value) => "<value name=\"" + name + "\" type=\"string\">" + value + "</value>";
             File.WriteAllText(ValuesFile(registry), "<values>" + Value("version", "1.0.0") + Value("InstallationDirectory", install) + Value("update", OldDate) + Value("forceUpdate", OldDate) + "</values>");
-            List<string> requests = new List<string>();
-            Process server = StartServer(dir, requests);
+            File.WriteAllText(Path.Combine(dir, "p.cs"), "class P { static void Main(string[] a) { System.IO.File.WriteAllLines(@\"" + Path.Combine(dir, "started.txt") + "\", a); } }");
+            Run.Start("mcs", "-out:\"" + Path.Combine(dir, "served.exe") + "\" \"" + Path.Combine(dir, "p.cs") + "\"", new Dictionary<string, string>()).WaitForExit();
+            Process server = StartServer(dir, new List<string>());
             try
             {
                 Run.Mono("Updater.exe", "a \"b c\" d", Env(server, registry));
