@@ -40,10 +40,7 @@ namespace SeoComposer
             rkData.Close();
 
             this.Visibility = Visibility.Hidden;
-            SeoComposerController.mainView.DockSelectMenu.Visibility = Visibility.Hidden;
-            SeoComposerController.mainView.DockAnalytics.Visibility = Visibility.Visible;
-            SeoComposerController.keywordView.KwdChangeFlg = false;
-            SeoComposerController.keywordView.Visibility = Visibility.Visible;
+            SeoComposerController.mainView.showStartWindow();
         }
     }
 }

@@ -41,6 +41,7 @@ namespace SeoComposer
         private static List<Array> gmbReloadToLeftList2;
         private static string UserAgent = "";
         private static string installDir = "";
+        private bool hpbAnalyticsFlag = false;
 
         public static IWebProxy lProxy;
         public static IHTMLDocument2 mshtml;
@@ -133,7 +134,6 @@ namespace SeoComposer
                 dataList = new List<AnalyticsModel>();
             }
 
-            bool hpbAnalyticsFlag = false;
             string tmpHpbRunFlag =  (string)System.Windows.Application.Current.Properties["HpbRunFlag"];
             try {
                 bool.TryParse(tmpHpbRunFlag, out hpbAnalyticsFlag);
@@ -156,6 +156,12 @@ namespace SeoComposer
                 return;
             }
 
+            showStartWindow();
+        }
+
+        // ライセンス確認後の画面
+        public void showStartWindow()
+        {
             if((int)System.Windows.Application.Current.Properties["SCV"] > 1) {
                 if( hpbAnalyticsFlag ) {
                     DockAnalytics.Visibility = Visibility.Visible;
@@ -749,7 +755,7 @@ namespace SeoComposer
 
                 if (selectOk)
                 {
-                    if(SeoComposerAnalyze.Model.Result != null) 
+                    if(SeoComposerAnalyze.Model != null && SeoComposerAnalyze.Model.Result != null) 
                     {
                         //  全体PDFを出力
                         SeoComposerEntity.OutPDFFile(filePath, pdfTitle, Step1AnalyzeStackPanel, Step2AnalyzeStackPanel, Step3AnalyzeStackPanel, null);
