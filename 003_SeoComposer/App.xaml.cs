@@ -7,7 +7,7 @@ namespace SeoComposer
     /// </summary>
     public partial class App : Application
     {
-        // MainWindowより先に走る。他のプログラムから引数付きで起動されることはない
+        // MainWindowより先に走る。起動引数は読まず、常に通常モードで起動する
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             Application.Current.Properties["HpbRunFlag"] = "false";
