@@ -1,20 +1,35 @@
 #!/usr/bin/env python3
 """Stand-in for SEO Composer's update service and licence server, which can't be had here.
 
-Run: update_server.py PORT UPDATE_JSON EXE_FILE   (PORT 0 lets the system choose; the port is printed)
+Run: update_server.py PORT UPDATE_JSON EXE_FILE CERT_PEM   (PORT 0 lets the system choose; the port is printed)
 It listens on 127.0.0.1 and is reached as the HTTP proxy (http_proxy=http://127.0.0.1:PORT), so it
-answers by path whatever the host:
+answers by path whatever the host. An https request comes as CONNECT and is answered inside TLS with
+the key and certificate in CERT_PEM, which the client must trust:
   POST /updatev2.php, POST /update.php  the update JSON from UPDATE_JSON, in Shift-JIS
-  GET  /updater/v2/SeoComposer.exe      the bytes of EXE_FILE
+  GET  /updater/v2/SeoComposer.exe      the bytes of EXE_FILE, over https only
   POST /serialcode.php                  false: the licence check always refuses
   anything else                         404
 """
+import ssl
 import sys
 from http.server import BaseHTTPRequestHandler, HTTPServer
 from urllib.parse import urlsplit
 
 
 class Handler(BaseHTTPRequestHandler):
+    tls = False
+
+    def do_CONNECT(self):
+        self.send_response(200)
+        self.end_headers()
+        context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
+        context.load_cert_chain(sys.argv[4])
+        self.connection = context.wrap_socket(self.connection, server_side=True)
+        self.rfile = self.connection.makefile("rb")
+        self.wfile = self.connection.makefile("wb")
+        self.tls = True
+        self.close_connection = False
+
     def answer(self, body, content_type):
         self.send_response(200)
         self.send_header("Content-Type", content_type)
@@ -23,7 +38,7 @@ class Handler(BaseHTTPRequestHandler):
         self.wfile.write(body)
 
     def do_GET(self):
-        if urlsplit(self.path).path == "/updater/v2/SeoComposer.exe":
+        if self.tls and urlsplit(self.path).path == "/updater/v2/SeoComposer.exe":
             with open(sys.argv[3], "rb") as f:
                 self.answer(f.read(), "application/octet-stream")
         else:

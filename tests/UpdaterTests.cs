@@ -18,24 +18,43 @@ namespace Tests
             return Path.Combine(registry, "LocalMachine", "software", "valtafen", "seocomposer", "values.xml");
         }
 
-        // The stand-in serves dir/served.exe, read only when it is asked for.
+        private static string OpenSsl(string arguments)
+        {
+            using (Process openssl = Run.Start("openssl", arguments, new Dictionary<string, string>()))
+            {
+                string output = openssl.StandardOutput.ReadToEnd();
+                openssl.WaitForExit();
+                return output.Trim();
+            }
+        }
+
+        // The stand-in serves dir/served.exe, read only when it is asked for, over https only, with a
+        // certificate for updates.example that Mono trusts from its store under dir/config.
         private static Process StartServer(string dir, List<string> requests)
         {
             File.WriteAllText(Path.Combine(dir, "update.json"), "{\"update\": \"" + NewDate + "\", \"forceUpdate\": \"" + OldDate + "\", \"version\": \"2.0.0\"}");
+            string key = Path.Combine(dir, "key.pem");
+            string cert = Path.Combine(dir, "cert.pem");
+            OpenSsl("req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=updates.example -addext subjectAltName=DNS:updates.example -keyout " + key + " -out " + cert);
+            string trust = Path.Combine(dir, "config", ".mono", "new-certs", "Trust");
+            Directory.CreateDirectory(trust);
+            File.Copy(cert, Path.Combine(trust, OpenSsl("x509 -hash -noout -in " + cert) + ".0"));
+            File.WriteAllText(Path.Combine(dir, "server.pem"), File.ReadAllText(key) + File.ReadAllText(cert));
 
-            Process server = Run.Start("python3", string.Join(" ", "\"" + Path.Combine(Run.Stubs, "update_server.py") + "\"", "0", Path.Combine(dir, "update.json"), Path.Combine(dir, "served.exe")), new Dictionary<string, string>());
+            Process server = Run.Start("python3", string.Join(" ", "\"" + Path.Combine(Run.Stubs, "update_server.py") + "\"", "0", Path.Combine(dir, "update.json"), Path.Combine(dir, "served.exe"), Path.Combine(dir, "server.pem")), new Dictionary<string, string>());
             server.ErrorDataReceived += (sender, e) => { if (e.Data != null) { lock (requests) { requests.Add(e.Data); } } };
             server.BeginErrorReadLine();
             return server;
         }
 
-        private static Dictionary<string, string> Env(Process server, string registry)
+        private static Dictionary<string, string> Env(Process server, string dir)
         {
             return new Dictionary<string, string>
             {
                 { "http_proxy", "http://127.0.0.1:" + server.StandardOutput.ReadLine().Trim() },
+                { "XDG_CONFIG_HOME", Path.Combine(dir, "config") },
                 { "MONO_IOMAP", "all" },
-                { "MONO_REGISTRY_PATH", registry },
+                { "MONO_REGISTRY_PATH", Path.Combine(dir, "registry") },
             };
         }
 
@@ -55,7 +74,7 @@ namespace Tests
             Process server = StartServer(dir, new List<string>());
             try
             {
-                Run.Mono("Updater.exe", "a \"b c\" d", Env(server, registry));
+                Run.Mono("Updater.exe", "a \"b c\" d", Env(server, dir));
 
                 Assert.Equal(new[] { "a", "b c", "d" }, Run.WaitForLines(Path.Combine(dir, "started.txt")));
                 Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "served.exe")), File.ReadAllBytes(Path.Combine(install, "SeoComposer.exe")));
@@ -80,7 +99,7 @@ namespace Tests
             Process server = StartServer(dir, requests);
             try
             {
-                Run.Mono("Updater.exe", "", Env(server, registry));
+                Run.Mono("Updater.exe", "", Env(server, dir));
             }
             finally
             {

@@ -15,9 +15,9 @@ namespace Updater
 	{
 		public static void DownloadFileTo(this WebRequest request, string fileName)
 		{
-			WebResponse response = request.GetResponse();
-			Stream inputStream = response.GetResponseStream();
-			using (FileStream outputStream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Write))
+			using (WebResponse response = request.GetResponse())
+			using (Stream inputStream = response.GetResponseStream())
+			using (FileStream outputStream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
 			{
 				int i;
 				byte[] buffer = new byte[1024];
@@ -31,7 +31,7 @@ namespace Updater
 	}
 	class Program
 	{
-		private const string DLURL = "http://updates.example/updater/v2/SeoComposer.exe";
+		private const string DLURL = "https://updates.example/updater/v2/SeoComposer.exe";
 		private const string UPDATEURL = "http://updates.example/updatev2.php";
 		private const string RegistryPath = "SOFTWARE\\ValtaFen\\SEOComposer";
 
@@ -141,7 +141,7 @@ namespace Updater
 							key.SetValue("version", data.version);
 							key.SetValue("update", data.update);
 							key.SetValue("forceUpdate", data.forceUpdate);
-						} catch (WebException ex) {
+						} catch (Exception ex) {
 							MessageBox.Show("アップデーターのエラーが発生しました。お手数ですが、販売者までお問い合わせください。ERROR[" + ex.Message + "]TRACE[" + ex.StackTrace + "]");
 						} finally {
 							if (key != null) {
