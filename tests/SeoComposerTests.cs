@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text;
 using HtmlAgilityPack;
 using SeoComposer;
@@ -70,14 +71,30 @@ namespace Tests
         }
 
         [Fact]
-        public void DoubledSpacesGiveAnEmptyKeywordThatCountsNothing()
+        public void DoubledSpacesGiveNoEmptyKeyword()
         {
             SeoComposerModel model = Model(Page, "SEO  基本", "www.example.com");
 
-            Assert.Equal(new[] { "SEO", "", "基本" }, model.Keywords);
-            Assert.Equal(0, model.TitleKeywordNum[""]);
-            Assert.Equal(0, model.HeadingKeywordNum[""]);
+            Assert.Equal(new[] { "SEO", "基本" }, model.Keywords);
             Assert.Equal(3, model.HeadingKeywordNum["SEO"]);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void DropAGroup(List<Message> messages)
+        {
+            new AnalyzeMessages(Index.Title, "タイトル", messages, "", Step.Step1, "");
+        }
+
+        [Fact]
+        public void ADroppedGroupLeavesTheCallersListAsItWas()
+        {
+            List<Message> messages = new List<Message> { new Message(Level.Best, "タイトルがあります。") };
+
+            DropAGroup(messages);
+            System.GC.Collect();
+            System.GC.WaitForPendingFinalizers();
+
+            Assert.Single(messages);
         }
 
         [Fact]
@@ -86,11 +103,11 @@ namespace Tests
             string dir = Run.TempDir();
             Directory.CreateDirectory(Path.Combine(dir, "css"));
             Directory.CreateDirectory(Path.Combine(dir, "画像"));
-            foreach (string file in new[] { "画像/ロゴ.png", "画像/背景.png", "css/style.css" })
+            foreach (string file in new[] { "画像/ロゴ.png", "画像/背景.png", "画像/見出し.png", "css/style.css" })
             {
                 File.WriteAllText(Path.Combine(dir, file), "");
             }
-            File.WriteAllText(Path.Combine(dir, "css/style.css"), "body {" + System.Environment.NewLine + "  background: url(../画像/背景.png);" + System.Environment.NewLine + "}");
+            File.WriteAllText(Path.Combine(dir, "css/style.css"), "body {" + System.Environment.NewLine + "  background: url(../画像/背景.png);" + System.Environment.NewLine + "}" + System.Environment.NewLine + "h1 { background: url(\"../画像/見出し.png\"); }");
             File.WriteAllText(Path.Combine(dir, "index.html"),
                 "<html><head><title>日本語のページです。文字コードはシフトJISで書かれています。</title><link rel=\"stylesheet\" href=\"css/style.css\"></head>" +
                 "<body><p>このページには画像とスタイルシートがあり、外部へのリンクは数えません。</p><img src=\"画像/ロゴ.png\"><a href=\"http://www.example.com/\">外部</a></body></html>",
@@ -99,7 +116,7 @@ namespace Tests
             List<string> links = null;
             SeoComposerAnalyze.GetLinkList(Path.Combine(dir, "index.html"), ref links);
 
-            Assert.Equal(new[] { "画像/ロゴ.png", "css/style.css", "画像/背景.png" }.Select(f => Path.Combine(dir, f)), links);
+            Assert.Equal(new[] { "画像/ロゴ.png", "css/style.css", "画像/背景.png", "画像/見出し.png" }.Select(f => Path.Combine(dir, f)), links);
         }
 
         [Theory]

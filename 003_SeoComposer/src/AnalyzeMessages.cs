@@ -38,13 +38,13 @@ namespace SeoComposer
         }
 
         /// <summary>
-        /// Uses the caller's list as it is; the list is not copied.
+        /// Copies the caller's list, so the caller's list is never emptied by this group.
         /// </summary>
         public AnalyzeMessages(Index index, string title, List<Message> messagesList, string fixPoint, Step step, string fixURL)
         {
             this.index = index;
             this.title = title;
-            this.messages = messagesList;
+            this.messages = new List<Message>(messagesList);
             this.fixPoint = fixPoint;
             this.fixURL = fixURL;
             this.step = step;

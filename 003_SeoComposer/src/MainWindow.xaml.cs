@@ -858,6 +858,7 @@ namespace SeoComposer
 
                         //ストリームを出力する。
                         content = sr.ReadToEnd();
+                        isOk = true;
                     }
                     catch (System.Net.WebException e)
                     {
@@ -952,6 +953,10 @@ namespace SeoComposer
             string url = SeoComposerAnalyze.Model.URL;
             if (url.IndexOf("http") != 0) { url = "http://" + url; }
 
+            if (hiddenBrowser != null)
+            {
+                hiddenBrowser.Dispose();
+            }
             hiddenBrowser = new System.Windows.Forms.WebBrowser();
             hiddenBrowser.Width = 1300;
             hiddenBrowser.Height = 720;
@@ -981,6 +986,7 @@ namespace SeoComposer
                 System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(width, height);
                 browser.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, width, height));
                 bitmap.Save(thumbStream, System.Drawing.Imaging.ImageFormat.Bmp);
+                bitmap.Dispose();
                 thumbStream.Seek(0, System.IO.SeekOrigin.Begin);
 
                 thumb.Source = System.Windows.Media.Imaging.BitmapFrame.Create(thumbStream, System.Windows.Media.Imaging.BitmapCreateOptions.None, System.Windows.Media.Imaging.BitmapCacheOption.OnLoad);
@@ -1025,6 +1031,8 @@ namespace SeoComposer
             gra.DrawImage(tmpImg, 0, 0, thumbWidth, thumbHeight);
             // Graphicsオブジェクトのリソースを解放
             gra.Dispose();
+            cg.Dispose();
+            tmpImg.Dispose();
 
             try
             {
@@ -1492,7 +1500,7 @@ namespace SeoComposer
                             gmbDescriptWebBrowser.Navigate(URL_INFO_REDIRECT_STRING);
 
                             SeoComposer.Properties.Settings.Default.locationUrl = e.Uri.ToString();
-                            SeoComposer.Properties.Settings.Default.locationNumber = e.Uri.ToString().Replace(URL_INFO_STRING, "").Replace("?hl=ja", "").Replace("?hl=en", "");
+                            SeoComposer.Properties.Settings.Default.locationNumber = e.Uri.ToString().Replace(URL_GOOGLE_DASHBOARD_STRING + "/", "").Replace("?hl=ja", "").Replace("?hl=en", "");
                         }
                         else if (e.Uri.ToString().Equals(URL_GOOGLE_DIRECT_REGIST_STRING))
                         {
@@ -1739,7 +1747,7 @@ namespace SeoComposer
                         gmbDescriptWebBrowser.Navigate(URL_INFO_REDIRECT_STRING);
 
                         SeoComposer.Properties.Settings.Default.locationUrl = loadingWebURL;
-                        SeoComposer.Properties.Settings.Default.locationNumber = loadingWebURL.Replace(URL_INFO_STRING, "").Replace("?hl=ja", "").Replace("?hl=en", "");
+                        SeoComposer.Properties.Settings.Default.locationNumber = loadingWebURL.Replace(URL_GOOGLE_DASHBOARD_STRING + "/", "").Replace("?hl=ja", "").Replace("?hl=en", "");
                     }
                     else if(loadingWebURL.Equals(URL_GOOGLE_DIRECT_REGIST_STRING)) {
                         //  初回登録の場合のみURLを表示させる

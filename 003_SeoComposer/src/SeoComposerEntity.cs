@@ -620,6 +620,7 @@ namespace SeoComposer
                             if (charset.Equals("euc-jp") || charset.Equals("EUC-JP"))
                             {
                                 enc = Encoding.GetEncoding(20932);
+                                output = enc.GetString(pagebuffer); // 取得したデータを指定の文字コードで文字列に変換
                             }
                             else
                             {
@@ -724,7 +725,7 @@ namespace SeoComposer
                 byte[] hbuffer = _enc.GetBytes(header);
                 //フィールドとデータの境界作成
                 string footer = "";
-                footer = "\r\n--" + boundary + "\r\n";
+                footer = "\r\n--" + boundary + "--\r\n";
                 byte[] fbuffer = _enc.GetBytes(footer);
 
                 //ファイルを開く
@@ -1185,7 +1186,7 @@ namespace SeoComposer
             System.Net.ServicePointManager.Expect100Continue = false;
                         
             
-            request = WebRequest.Create(string.Format("http://api.seo-composer.example/check.php?url={0}&type=robotstxt", url));
+            request = WebRequest.Create(string.Format("http://api.seo-composer.example/check.php?url={0}&type=robotstxt", Uri.EscapeDataString(url)));
             request.Timeout = 30000;
             request.Proxy = MainWindow.lProxy;
 
@@ -1243,7 +1244,7 @@ namespace SeoComposer
             WebRequest request;
             WebResponse response;
 
-            request = WebRequest.Create(string.Format("http://api.seo-composer.example/check.php?url={0}&type=index", url));
+            request = WebRequest.Create(string.Format("http://api.seo-composer.example/check.php?url={0}&type=index", Uri.EscapeDataString(url)));
             request.Timeout = 30000;
             request.Proxy = MainWindow.lProxy;
             response = request.GetResponse();
@@ -1724,7 +1725,7 @@ namespace SeoComposer
             {
                 try
                 {
-                    WebRequest request = WebRequest.Create("http://api.seo-composer.example/updater/SeoComposer.exe");
+                    WebRequest request = WebRequest.Create("https://api.seo-composer.example/updater/SeoComposer.exe");
                     if (i == 0)
                     {
                         if (proxyInfo[0] != "")
@@ -1765,9 +1766,9 @@ namespace SeoComposer
         /// <param name="fileName">ダウンロードしたファイルを保存する場所のパス。</param>
         private static void DownloadFileTo(this WebRequest request, string fileName)
         {
-            var response = request.GetResponse();
-            var src = response.GetResponseStream();
-            using (var dest = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Write))
+            using (var response = request.GetResponse())
+            using (var src = response.GetResponseStream())
+            using (var dest = new FileStream(fileName, FileMode.Create, FileAccess.Write))
             {
                 const int SIZE = 1024;
                 var buf = new byte[SIZE];

@@ -122,9 +122,8 @@ namespace SeoComposer
 
             aType = AnalyzeType.Normal;
             
-            // Splitting on single spaces keeps empty entries. "a  b" gives { "a", "", "b" }, and
-            // the empty string then passes through every keyword count.
-            string[] keywordSource = keyword.Split(' ');
+            // Empty entries are dropped, so "a  b" gives { "a", "b" }.
+            string[] keywordSource = keyword.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                         
             //重複排除
             List<string> tmpList = new List<string>();
@@ -203,7 +202,7 @@ namespace SeoComposer
                 metaKeywordNum.Clear();
                 metaKeywordNum = null;
             }
-            metaKeywordNum = new Dictionary<String, int>();
+            metaKeywordNum = new Dictionary<String, int>(StringComparer.OrdinalIgnoreCase);
 
             if (metaDescriptionNodes != null && metaDescriptionNodes.Count > 0)
             {
@@ -219,9 +218,8 @@ namespace SeoComposer
                 foreach (string keyNum in Keywords)
                 {
                     bool isDuplicate = false;
-                    // This lookup ignores case, but the += below indexes by exact key. If a
-                    // keyword differs from the stored key only in case, that index throws and the
-                    // catch ends the whole meta block.
+                    // This lookup ignores case, and so do the dictionary's keys, so the += below
+                    // adds to the entry of a keyword that differs only in case.
                     foreach (KeyValuePair<String, int> dic in metaKeywordNum)
                     {
                         if (dic.Key.ToString().ToLower().Equals(keyNum.ToLower()))
@@ -583,11 +581,11 @@ namespace SeoComposer
 
         /// <summary>
         /// Replacing the list clears the previous one first, so any caller still holding the old
-        /// reference sees it emptied.
+        /// reference sees it emptied. Setting the list the model already holds keeps it.
         /// </summary>
         public void SetAnalyzeMessages(List<AnalyzeMessages> result)
         {
-            if (this.result != null)
+            if (this.result != null && this.result != result)
             {
                 this.result.Clear();
                 this.result = null;

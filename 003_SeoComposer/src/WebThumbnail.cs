@@ -70,6 +70,7 @@ namespace SeoComposer
 
             //画像ファイルの保存
             bp.Save(DateTime.Now.ToString("yyyyMMddHHmmss") + "_WebPage.jpg", ImageFormat.Jpeg);
+            bp.Dispose();
 
         }
 
