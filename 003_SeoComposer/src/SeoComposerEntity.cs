@@ -87,6 +87,7 @@ namespace SeoComposer
                     catch (Exception)
                     {
                         MessageBox.Show("フォントが存在しません。お手数ですが、管理者にお問い合わせください。");
+                        return;
                     }
 
                 }
