@@ -168,8 +168,8 @@ namespace SeoComposer
             if (Application.Current.Properties["HpbRunFlag"].ToString().Equals("true"))
             {
                 headerFileName.Add("PATH");
-                string[] array = SeoComposerAnalyze.Model.URL.Replace(@"\", "/").Split(new char[] { '/' });
-                headerFileName.Add(array[array.Length - 1]);
+                string[] pathParts = SeoComposerAnalyze.Model.URL.Replace(@"\", "/").Split(new char[] { '/' });
+                headerFileName.Add(pathParts[pathParts.Length - 1]);
             }
             else
             {
@@ -491,8 +491,8 @@ namespace SeoComposer
 
                             pagebuffer = Utility.ReadBytes(s);
                             str = new StreamReader(s);
-                            Encoding euc = System.Text.Encoding.GetEncoding("utf-8");
-                            haveURL = euc.GetString(pagebuffer);
+                            Encoding utf8 = System.Text.Encoding.GetEncoding("utf-8");
+                            haveURL = utf8.GetString(pagebuffer);
 
                             Console.WriteLine("count:" + i);
                             httpChack = true;
@@ -547,9 +547,9 @@ namespace SeoComposer
                                 int count = 0;
                                 foreach (byte[] b in bList)
                                 {
-                                    foreach (var rType in b)
+                                    foreach (var pageByte in b)
                                     {
-                                        pagebuffer[count] = rType;
+                                        pagebuffer[count] = pageByte;
                                         count += 1;
                                     }
                                 }
@@ -596,18 +596,18 @@ namespace SeoComposer
                  * */
                 //サイトの文字コード取得
                 string[] tempStr = haveURL.Split('\n');
-                foreach (string str1 in tempStr)
+                foreach (string line in tempStr)
                 {
-                    string wStr1 = str1.ToUpper();
-                    if (wStr1.IndexOf("<META") != -1 && wStr1.IndexOf("CHARSET") != -1)
+                    string upperLine = line.ToUpper();
+                    if (upperLine.IndexOf("<META") != -1 && upperLine.IndexOf("CHARSET") != -1)
                     {
-                        if (wStr1.Contains("HTTP-EQUIV"))
+                        if (upperLine.Contains("HTTP-EQUIV"))
                         {
-                            int start = wStr1.IndexOf("CHARSET");
-                            wStr1 = wStr1.Substring(start, wStr1.Length - start);
+                            int start = upperLine.IndexOf("CHARSET");
+                            upperLine = upperLine.Substring(start, upperLine.Length - start);
                         }
 
-                        string charset = Utility.GetCharset(wStr1);
+                        string charset = Utility.GetCharset(upperLine);
 
                         try
                         {
@@ -910,20 +910,20 @@ namespace SeoComposer
             //一式Space分開けて記載
             moveDownTable(ref table, 28, font, null, 0, 0);
 
-            string str1 = "";
-            string str2 = "";
+            string urlLabel = "";
+            string urlText = "";
             PdfPCell trueCell;
             if (Application.Current.Properties["HpbRunFlag"].ToString().Equals("false"))
             {
                 trueCell = new PdfPCell(new iTextSharp.text.Paragraph("", font2));
                 trueCell.Border = PdfPCell.NO_BORDER;
                 table.AddCell(trueCell);
-                str1 = "U　R　L　:";
-                str2 = SeoComposerAnalyze.Model.URL;
-                trueCell = new PdfPCell(new iTextSharp.text.Paragraph(str1, font2));
+                urlLabel = "U　R　L　:";
+                urlText = SeoComposerAnalyze.Model.URL;
+                trueCell = new PdfPCell(new iTextSharp.text.Paragraph(urlLabel, font2));
                 trueCell.Border = PdfPCell.NO_BORDER;
                 table.AddCell(trueCell);
-                trueCell = new PdfPCell(new iTextSharp.text.Paragraph(str2, font));
+                trueCell = new PdfPCell(new iTextSharp.text.Paragraph(urlText, font));
                 trueCell.Border = PdfPCell.NO_BORDER;
                 table.AddCell(trueCell);
             }
@@ -1098,17 +1098,17 @@ namespace SeoComposer
 
                         try
                         {
-                            int[] array = getPDFPage(analyzeMessages.Index, SeoComposerAnalyze.Model.AType);
-                            if (array[0] > 0)
+                            int[] templatePages = getPDFPage(analyzeMessages.Index, SeoComposerAnalyze.Model.AType);
+                            if (templatePages[0] > 0)
                             {
-                                for (int i = 0; i < array[1]; i++)
+                                for (int i = 0; i < templatePages[1]; i++)
                                 {
                                     doc.NewPage();
                                     setsub = new PdfPTable(setsubmenu);
                                     setsub.DefaultCell.VerticalAlignment = Element.ALIGN_MIDDLE;
                                     setsub.SetWidthPercentage(setsubmenu, pdfSize);
 
-                                    ipi = pw.GetImportedPage(reader, array[0] + i);
+                                    ipi = pw.GetImportedPage(reader, templatePages[0] + i);
                                     directContent = pw.DirectContent;
                                     directContent.AddTemplate(ipi, 0, 0);
                                     moveDownTable(ref setsub, 3, font, null, 0, 0);
@@ -1179,7 +1179,7 @@ namespace SeoComposer
             }
 
 
-            Dictionary<string, string> returnDate = new Dictionary<string, string>();
+            Dictionary<string, string> returnData = new Dictionary<string, string>();
 
             WebRequest request;
             WebResponse response;
@@ -1199,31 +1199,31 @@ namespace SeoComposer
             response = request.GetResponse();
             if (response == null)
             {
-                returnDate.Add("level", "1");
-                returnDate.Add("message", "解析できませんでした。");
-                returnDate.Add("title", "解析失敗");
-                return returnDate;
+                returnData.Add("level", "1");
+                returnData.Add("message", "解析できませんでした。");
+                returnData.Add("title", "解析失敗");
+                return returnData;
             }
             Stream s = response.GetResponseStream();
 
             byte[] pagebuffer = Utility.ReadBytes(s);
-            Encoding euc = System.Text.Encoding.GetEncoding("utf-8");
-            string haveURL = euc.GetString(pagebuffer);
+            Encoding utf8 = System.Text.Encoding.GetEncoding("utf-8");
+            string haveURL = utf8.GetString(pagebuffer);
             string[] str = haveURL.Split(',');
             if (str.Length == 3)
             {
-                returnDate.Add("level", str[0]);
-                returnDate.Add("message", str[1]);
-                returnDate.Add("title", str[2]);
+                returnData.Add("level", str[0]);
+                returnData.Add("message", str[1]);
+                returnData.Add("title", str[2]);
             }
             else
             {
-                returnDate.Add("level", "1");
-                returnDate.Add("message", "解析できませんでした。");
-                returnDate.Add("title", "解析失敗");
+                returnData.Add("level", "1");
+                returnData.Add("message", "解析できませんでした。");
+                returnData.Add("title", "解析失敗");
             }
             
-            return returnDate;
+            return returnData;
         }
 
         /// <summary>
@@ -1240,7 +1240,7 @@ namespace SeoComposer
             }
 
 
-            Dictionary<string, string> returnDate = new Dictionary<string, string>();
+            Dictionary<string, string> returnData = new Dictionary<string, string>();
 
             WebRequest request;
             WebResponse response;
@@ -1251,31 +1251,31 @@ namespace SeoComposer
             response = request.GetResponse();
             if (response == null)
             {
-                returnDate.Add("level", "1");
-                returnDate.Add("message", "解析できませんでした。");
-                returnDate.Add("title", "解析失敗");
-                return returnDate;
+                returnData.Add("level", "1");
+                returnData.Add("message", "解析できませんでした。");
+                returnData.Add("title", "解析失敗");
+                return returnData;
             }
             Stream s = response.GetResponseStream();
 
             byte[] pagebuffer = Utility.ReadBytes(s);
-            Encoding euc = System.Text.Encoding.GetEncoding("utf-8");
-            string haveURL = euc.GetString(pagebuffer);
+            Encoding utf8 = System.Text.Encoding.GetEncoding("utf-8");
+            string haveURL = utf8.GetString(pagebuffer);
             string[] str = haveURL.Split(',');
             if (str.Length == 3)
             {
-                returnDate.Add("level", str[0]);
-                returnDate.Add("message", str[1]);
-                returnDate.Add("title", string.Format("サイト内のインデックス数は{0}件です", str[2]));
+                returnData.Add("level", str[0]);
+                returnData.Add("message", str[1]);
+                returnData.Add("title", string.Format("サイト内のインデックス数は{0}件です", str[2]));
             }
             else
             {
-                returnDate.Add("level", "1");
-                returnDate.Add("message", "解析できませんでした。");
-                returnDate.Add("title", "解析失敗");
+                returnData.Add("level", "1");
+                returnData.Add("message", "解析できませんでした。");
+                returnData.Add("title", "解析失敗");
             }
 
-            return returnDate;
+            return returnData;
         }
 
         /// <summary>
@@ -1314,8 +1314,8 @@ namespace SeoComposer
                     }
                     break;
                 case Index.Image:
-                    string[] array = SeoComposerAnalyze.Model.URL.Replace(@"\", "/").Split(new char[] { '/' });
-                    bodyString = string.Format("画像{1}件中、alt属性は{2}件設定済", array[array.Length - 1], SeoComposerAnalyze.Model.MainImageNum, SeoComposerAnalyze.Model.MainImageAltNum);
+                    string[] pathParts = SeoComposerAnalyze.Model.URL.Replace(@"\", "/").Split(new char[] { '/' });
+                    bodyString = string.Format("画像{1}件中、alt属性は{2}件設定済", pathParts[pathParts.Length - 1], SeoComposerAnalyze.Model.MainImageNum, SeoComposerAnalyze.Model.MainImageAltNum);
                     int count = 0;
                     if (SeoComposerAnalyze.Model.MainImageRowData != null)
                     {
@@ -1326,8 +1326,8 @@ namespace SeoComposer
                                 bodyString = string.Format("{0}{1}その他、{2}件未設定", bodyString, Environment.NewLine, SeoComposerAnalyze.Model.MainImageRowData.Count - 10);
                                 break;
                             }
-                            var array2 = value[1].Split(new char[] { '/' });
-                            bodyString = string.Format("{0}{1}○{2}行目 画像[{3}]にalt属性が未設定です。", bodyString, Environment.NewLine, value[0], array2[array2.Length - 1]);
+                            var srcParts = value[1].Split(new char[] { '/' });
+                            bodyString = string.Format("{0}{1}○{2}行目 画像[{3}]にalt属性が未設定です。", bodyString, Environment.NewLine, value[0], srcParts[srcParts.Length - 1]);
                             count++;
                         }
                     }

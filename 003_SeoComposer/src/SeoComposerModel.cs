@@ -609,12 +609,12 @@ namespace SeoComposer
             string[] innerHtmlScriptSplit = Regex.Split(node.InnerHtml,"<\\/script\\>");
             foreach(string innerHtmlScriptSplitStr in innerHtmlScriptSplit)   {
                 try {
-                    string[] aa = Regex.Split(innerHtmlScriptSplitStr, "<script?[\\s]?([^<>]+)\\>");
-                    if (aa.Count() >= 3)
+                    string[] scriptParts = Regex.Split(innerHtmlScriptSplitStr, "<script?[\\s]?([^<>]+)\\>");
+                    if (scriptParts.Count() >= 3)
                     {
                         // Replace removes every occurrence of the script text, including identical
                         // text that appears outside the script.
-                        returnStr = returnStr.Replace(aa[2], "");
+                        returnStr = returnStr.Replace(scriptParts[2], "");
                     }
                 }
                 catch (Exception ex) { }
@@ -631,10 +631,10 @@ namespace SeoComposer
             {
                 try
                 {
-                    string[] aa = Regex.Split(innerHtmlCommentSplitStr, "<!--");
-                    if (aa.Count() >= 2)
+                    string[] commentParts = Regex.Split(innerHtmlCommentSplitStr, "<!--");
+                    if (commentParts.Count() >= 2)
                     {
-                        returnStr = returnStr.Replace("<!--" + aa[1] + "-->","");
+                        returnStr = returnStr.Replace("<!--" + commentParts[1] + "-->","");
                     }
                 }
                 catch (Exception ex) { }
