@@ -222,7 +222,7 @@ namespace SeoComposer
                     // adds to the entry of a keyword that differs only in case.
                     foreach (KeyValuePair<String, int> dic in metaKeywordNum)
                     {
-                        if (dic.Key.ToString().ToLower().Equals(keyNum.ToLower()))
+                        if (dic.Key.ToLower().Equals(keyNum.ToLower()))
                         {
                             //key duplicate
                             isDuplicate = true;
@@ -273,7 +273,7 @@ namespace SeoComposer
                     bool isDuplicate = false;
                     foreach (KeyValuePair<String, int> dic in mainKeywordNum)
                     {
-                        if (dic.Key.ToString().ToLower().Equals(keyNum.ToLower()))
+                        if (dic.Key.ToLower().Equals(keyNum.ToLower()))
                         {
                             //key duplicate
                             isDuplicate = true;
@@ -304,7 +304,7 @@ namespace SeoComposer
                     // attribute decides aType. A body with no hpb- marker stays Normal.
                     foreach (HtmlAttribute attr in ac)
                     {
-                        string keyVal = attr.Value.ToString();
+                        string keyVal = attr.Value;
                         if (keyVal.Contains("hpb-template-"))
                         {
                             aType = AnalyzeType.Classic;
@@ -458,7 +458,7 @@ namespace SeoComposer
                 {
 					if (linkNode.Attributes.Contains("class"))
 					{
-						string keyVal = linkNode.Attributes["class"].Value.ToString();
+						string keyVal = linkNode.Attributes["class"].Value;
 						if (keyVal.Equals("twitter-mention-button") ||
 							keyVal.Equals("twitter-follow-button") ||
 							keyVal.Equals("twitter-share-button") ||
@@ -477,7 +477,7 @@ namespace SeoComposer
 
 					if (linkNode.Attributes.Contains("id"))
 					{
-						string keyVal = linkNode.Attributes["id"].Value.ToString();
+						string keyVal = linkNode.Attributes["id"].Value;
 						if (keyVal.Equals("fb-root"))
 						{
 							haveFB++;
@@ -486,7 +486,7 @@ namespace SeoComposer
 
 					if (linkNode.Attributes.Contains("href"))
 					{
-						string keyVal = linkNode.Attributes["href"].Value.ToString();
+						string keyVal = linkNode.Attributes["href"].Value;
 						// The tweet intent link is counted in addition to any class-based match. A
 						// single anchor can therefore add two to haveTwitter.
 						if (keyVal.StartsWith("https://twitter.com/intent/tweet"))
@@ -527,7 +527,7 @@ namespace SeoComposer
 				{
 					if (iframeNode.Attributes.Contains("src"))
 					{
-						string keyVal = iframeNode.Attributes["src"].Value.ToString();
+						string keyVal = iframeNode.Attributes["src"].Value;
 						if (keyVal.Contains("www.facebook.com/plugins"))
 						{
 							haveFB++;
@@ -540,7 +540,7 @@ namespace SeoComposer
 
 					if (iframeNode.Attributes.Contains("class"))
 					{
-						string keyVal = iframeNode.Attributes["class"].Value.ToString();
+						string keyVal = iframeNode.Attributes["class"].Value;
 						if (keyVal.Contains("hatena-bookmark-button-frame"))
 						{
 							haveHatena++;
@@ -555,7 +555,7 @@ namespace SeoComposer
 				{
 					// Reads class without checking it exists, so every node passed in here must
 					// carry a class attribute.
-					string keyVal = connectSrcNode.Attributes["class"].Value.ToString();
+					string keyVal = connectSrcNode.Attributes["class"].Value;
 
 					if (keyVal.Equals("fb-like") ||
 						keyVal.Equals("fb-like-box") ||
