@@ -29,8 +29,8 @@ namespace SeoComposer
 
         private static string loadingOuterText = "";
         private static string gmbLoadedTitle = "";
-        private static string loadingWebURL = "https://accounts.google.com/ServiceLogin/signinchooser?service=lbc&continue=https%3A%2F%2Fbusiness.google.com%2Flocations%3Fhl%3Dja&followup=https%3A%2F%2Fbusiness.google.com%2Flocations%3Fhl%3Dja&hl=ja&flowName=GlifWebSignIn&flowEntry=ServiceLoginhl=ja";
-        private static string loadingDescriptWebURL = "http://api.analyzer-service.example/gmb/top00.php";
+        private static string loadingWebURL = URL_GOOGLE_ACCOUNT_STRING;
+        private static string loadingDescriptWebURL = URL_TOP_STRING;
         private static int loadingCounter = 0;
         private static string locationNumber = "";
         private static bool firstLoadFlg = true;
